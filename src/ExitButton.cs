@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ExitButton : MonoBehaviour
+{
+    public void Exit()
+    {
+        Application.Quit();
+        Debug.Log("Вы вышли");
+    }
+}
