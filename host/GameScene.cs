@@ -57,7 +57,7 @@ public class GameScene
         Steps = player.AddComponent<AudioSource>();
         Hits = player.AddComponent<AudioSource>();
         var move = player.AddComponent<PlayerMove>();
-        move.speed = 0.1f;
+        move.speed = 5f;
         move.audioSource = Steps;
         SceneManager.Fill(move, "animator", PlayerAnimator);
         PlayerHP = player.AddComponent<PlayerHP>();

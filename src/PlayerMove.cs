@@ -38,7 +38,7 @@ public class PlayerMove : MonoBehaviour
         Vector3 moveVelocity = transform.TransformDirection(moveDirection * speed);
 
         // While grounded, no downward push is applied. In the air, Gravity is added as a downward
-        // component to this frame's move.
+        // component to the move, which is scaled by the frame's time.
         if (controller.isGrounded)
         {
             moveVelocity.y = 0;
@@ -48,7 +48,7 @@ public class PlayerMove : MonoBehaviour
             moveVelocity.y -= Gravity;
         }
 
-        controller.Move(moveVelocity);
+        controller.Move(moveVelocity * Time.deltaTime);
 
         float mouseX = Input.GetAxisRaw("Mouse X");
 

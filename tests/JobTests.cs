@@ -71,9 +71,14 @@ public class JobTests
         Assert.Equal(5, scene.Player.position.x - before.x, 3);
         Assert.Equal(before.z, scene.Player.position.z, 3);
 
+        // Speed and Gravity are per second: 0.2 seconds go as far in frames of any length.
         scene.Player.position = new Vector3(0, 5, 0);
-        Do(scene, "wait 0.02");
-        Assert.Equal(0, scene.Player.position.y);
+        Do(scene, "wait 0.2");
+        Assert.Equal(1, scene.Player.position.x, 3);
+        Assert.Equal(3, scene.Player.position.y, 3);
+        Enumerable.Range(0, 20).ToList().ForEach(_ => SceneManager.RunFrame(0.01f));
+        Assert.Equal(2, scene.Player.position.x, 3);
+        Assert.Equal(1, scene.Player.position.y, 3);
     }
 
     [Fact]
